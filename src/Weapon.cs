@@ -25,6 +25,7 @@ public class Weapon : NetworkBehaviour
         await Task.Delay(100);
         if (!this.hasAuthority)
         {
+                WeaponNotAuthorized();
                 Destroy(this);
                 return;
         }
