@@ -31,7 +31,7 @@ public class RocketLauncher : Weapon
 
         base.FIRE1();
         //Shoot projectile out ---- projectile has backwards force smash on the hit
-        CMD_RocketSpawn(PlayerCamera.inst.gameObject.transform.position, Quaternion.Euler(PlayerCamera.inst.cam.transform.eulerAngles));
+        CMD_RocketSpawn(PlayerCamera.inst.gameObject.transform.position, Quaternion.Euler(PlayerCamera.inst.cam.transform.eulerAngles), connectionToClient);
 
     }
 
