@@ -1,0 +1,4 @@
+public static class GameState
+{
+    public static bool GamePaused;
+}

@@ -1,0 +1,12 @@
+using Mirror;
+
+public class NetworkManagerDM : NetworkManager
+{
+    public static List<NetworkConnectionToClient> Players = new List<NetworkConnectionToClient>();
+
+    public override void OnServerAddPlayer(NetworkConnectionToClient conn)
+    {
+        base.OnServerAddPlayer(conn);
+        Players.Add(conn);
+    }
+}

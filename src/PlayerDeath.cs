@@ -1,0 +1,4 @@
+public static class PlayerDeath
+{
+    public static bool dead;
+}
