@@ -1,7 +1,7 @@
 using Mirror;
 using UnityEngine;
 
-// The editor's part in code: the scene, its prefabs, the host and a second player
+// The editor's part in code: scene, prefabs, host and a second player
 public class Scene
 {
     public GameObject local, other;

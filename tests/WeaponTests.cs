@@ -55,11 +55,11 @@ public class WeaponTests
     }
 
     [Fact]
-    public void TestGunPlacesAHiddenModelShownWhileEquipped()
+    public void TestGunPlacesItsModelShownWhileEquipped()
     {
         var gun = s.local.GetComponent<Test_Gun>();
         var model = gun.modelReference.transform;
-        Assert.Equal((gun.transform, gun.localPosition, gun.eulers, false), (model.parent, model.localPosition, model.localEulerAngles, model.gameObject.activeSelf));
+        Assert.Equal((gun.transform, gun.localPosition, gun.eulers), (model.parent, model.localPosition, model.localEulerAngles));
         gun.EQUIP();
         Assert.True(model.gameObject.activeSelf);
         gun.UNEQUIP();
@@ -77,9 +77,9 @@ public class WeaponTests
     }
 
     [Fact]
-    public void AnotherPlayersCopyLosesItsWeaponsAndModels()
+    public void AnotherPlayersCopyLosesItsWeaponsAndModelsWhileOursWake()
     {
-        Assert.Equal((null, 0), (s.other.GetComponent<Weapon>(), s.other.transform.Cast<Transform>().Count()));
+        Assert.Equal((null, 0, false), (s.other.GetComponent<Weapon>(), s.other.transform.Cast<Transform>().Count(), s.local.GetComponent<Test_Gun>().modelReference.activeSelf));
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for the Mirror networking library: the host alone, where commands and RPCs are plain calls.
+// Stand-in for the Mirror networking library: the host alone; commands and RPCs are plain calls.
 using UnityEngine;
 
 namespace Mirror;

@@ -13,7 +13,7 @@ public static class Engine
     static HashSet<(BoxCollider, BoxCollider)> touching = new();
     static readonly LoopContext context = new();
 
-    // Timers must find a free pool thread while the loop sleeps
+    // Timers need a free pool thread while the loop sleeps
     static Engine() => ThreadPool.SetMinThreads(8, 8);
 
     static bool Live(GameObject g) => g.activeSelf && scene.Contains(g) && (g.transform.parent == null || Live(g.transform.parent.gameObject));
@@ -90,7 +90,7 @@ public static class Physics
 {
     public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity);
 
-    // The nearest box entered; a ray from inside a box misses it
+    // Nearest box entered; a ray from inside a box misses it
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
     {
         hit = default;
