@@ -1,7 +1,7 @@
 using UnityEngine;
 
 var s = Scene.Build();
-Console.WriteLine($"100 ms after joining, the second player holds {Engine.Active<Weapon>().Count(w => w.gameObject == s.other)} weapons and {s.other.transform.Cast<Transform>().Count()} models; we hold {Engine.Active<Weapon>().Count(w => w.gameObject == s.local)}");
+Console.WriteLine($"100 ms on, their weapons {Engine.Active<Weapon>().Count(w => w.gameObject == s.other)}, models {s.other.transform.Cast<Transform>().Count()}; ours {Engine.Active<Weapon>().Count(w => w.gameObject == s.local)}");
 void Hold(Weapon weapon, float pitch, int frames)
 {
     (Weapon.equipped, Input.held, PlayerCamera.inst.transform.eulerAngles) = (weapon.weaponSlot, true, new Vector3(pitch, 0, 0));

@@ -11,7 +11,6 @@ public class Scene
         Engine.scene.Clear();
         NetworkManagerDM.Players.Clear();
         GameState.GamePaused = PlayerDeath.dead = Input.held = false;
-        //Prefabs wait under an inactive root
         var assets = new GameObject();
         assets.SetActive(false);
         Box(new GameObject(), new Vector3(50, 1, 50)).transform.position = new Vector3(0, -0.5f, 0);
@@ -46,7 +45,6 @@ public class Scene
         var eye = Child(s.local);
         eye.transform.localPosition = new Vector3(0, 0.5f, 0);
         eye.AddComponent<PlayerCamera>().cam = eye.AddComponent<Camera>();
-        //Past the weapons' 100 ms ownership check
         Engine.Frames(12, true);
         return s;
     }

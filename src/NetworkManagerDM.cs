@@ -9,4 +9,10 @@ public class NetworkManagerDM : NetworkManager
         base.OnServerAddPlayer(conn);
         Players.Add(conn);
     }
+
+    public override void OnServerDisconnect(NetworkConnectionToClient conn)
+    {
+        Players.Remove(conn);
+        base.OnServerDisconnect(conn);
+    }
 }

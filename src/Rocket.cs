@@ -47,7 +47,7 @@ public class Rocket : NetworkBehaviour
                     //Triggerbox, current position
                     //Do nothing
                 }
-                else if (hit.collider.Equals(Owner.identity.gameObject.GetComponent<Collider>()))
+                else if (hit.collider.Equals(Owner.identity?.gameObject.GetComponent<Collider>()))
                 {
                     //Inside owner, current position
                     //Do nothing
@@ -87,7 +87,7 @@ public class Rocket : NetworkBehaviour
         {
             //Triggerbox, current position
             //Do nothing
-        }else if (other.Equals(Owner.identity.gameObject.GetComponent<Collider>()))
+        }else if (other.Equals(Owner.identity?.gameObject.GetComponent<Collider>()))
         {
             //Inside owner, current position
             //Do nothing
@@ -115,7 +115,7 @@ public class Rocket : NetworkBehaviour
             {
                 //RPC to all clients to apply position addition
                 //Direct Damage
-                if(playerCharacter != Owner.identity.gameObject)
+                if(playerCharacter != Owner.identity?.gameObject)
                 {
                     //Damage
                     if(dist < directRange)

@@ -3,8 +3,6 @@ using Xunit;
 using static Scene;
 using static UnityEngine.Engine;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class WeaponTests
 {
     readonly Scene s = Build();
@@ -90,6 +88,11 @@ public class WeaponTests
         Assert.Equal((21, null, false), (Health(s.other), rocket.ps.transform.parent, rocket.transform.Cast<Transform>().Single().gameObject.activeSelf));
         Frames(80, true);
         Assert.Empty(Active<Rocket>());
+        var gone = NetworkManagerDM.Players[1];
+        Launch(s.local.transform.position).Owner = gone;
+        Active<NetworkManagerDM>()[0].OnServerDisconnect(gone);
+        Frames(1);
+        Assert.True(PlayerDeath.dead);
     }
 
     [Fact]

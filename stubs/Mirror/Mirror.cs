@@ -48,6 +48,12 @@ public class NetworkManager : MonoBehaviour
         conn.identity = Instantiate(playerPrefab, (Transform)null).GetComponent<NetworkIdentity>();
         conn.identity.connectionToClient = conn;
     }
+
+    public virtual void OnServerDisconnect(NetworkConnectionToClient conn)
+    {
+        Destroy(conn.identity.gameObject);
+        conn.identity = null;
+    }
 }
 
 public class CommandAttribute : Attribute

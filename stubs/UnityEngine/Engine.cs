@@ -19,7 +19,6 @@ public static class Engine
     static bool Live(GameObject g) => g.activeSelf && scene.Contains(g) && (g.transform.parent == null || Live(g.transform.parent.gameObject));
     public static List<T> Active<T>() => scene.Where(Live).SelectMany(g => g.components.OfType<T>()).ToList();
 
-    // A frame: continuations, Awake, OnTriggerEnter, Update, coroutines; paced, it takes its time
     public static void Frames(int count, bool paced = false)
     {
         var old = SynchronizationContext.Current;
@@ -49,7 +48,6 @@ public static class Engine
     static void Call(object target, string name, params object[] args) =>
         target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
 
-    // Async continuations run on the loop's thread, as in Unity
     class LoopContext : SynchronizationContext
     {
         internal ConcurrentQueue<Action> work = new();
@@ -90,7 +88,6 @@ public static class Physics
 {
     public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray.origin, ray.direction, out hit, float.PositiveInfinity);
 
-    // Nearest box entered; a ray from inside a box misses it
     public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance)
     {
         hit = default;

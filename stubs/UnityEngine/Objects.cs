@@ -15,7 +15,6 @@ public class Object
         return copy;
     }
 
-    // References into the original point at the copy
     public static T Instantiate<T>(T original, Transform parent) where T : Object
     {
         var map = new Dictionary<Object, Object>();
@@ -180,7 +179,7 @@ public record struct Vector3(float x, float y, float z)
     public static Vector3 operator /(Vector3 a, float f) => a * (1 / f);
     public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
     public static Vector3 MoveTowards(Vector3 from, Vector3 to, float step) => Distance(from, to) <= step ? to : from + (to - from).normalized * step;
-    public override string ToString() => $"({x:0.##}, {y:0.##}, {z:0.##})";
+    public override string ToString() => $"({x}, {y}, {z})";
 }
 
 public record struct Quaternion(Vector3 eulerAngles)
@@ -188,7 +187,6 @@ public record struct Quaternion(Vector3 eulerAngles)
     public static Quaternion identity => default;
     public static Quaternion Euler(Vector3 euler) => new(euler);
 
-    // By z, then x, then y degrees, as in Unity
     public static Vector3 operator *(Quaternion q, Vector3 v)
     {
         Vector3 e = q.eulerAngles * Mathf.Deg2Rad;
