@@ -125,7 +125,7 @@ public class Rocket : NetworkBehaviour
                     }
                     else
                     {
-                        int damage = (int)((float)rocketDmg * (1f - (dist/explosionRange)));
+                        int damage = (int)(rocketDmg * (1f - (dist/explosionRange)));
                         playerCharacter.GetComponent<PlayerHealth>().DAMAGE(damage);
                         PlayerSoundManager.inst.RPC_Hitsound(Owner, damage);
                         Debug.Log(damage);

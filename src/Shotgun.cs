@@ -41,12 +41,9 @@ public class Shotgun : Weapon
         Vector3 up = PlayerCamera.inst.cam.transform.up;
         Vector3 right = PlayerCamera.inst.cam.transform.right;
 
-        //Raycast plane forward
-        float dist = planeDist;
-
         //Center of plane plus points on a circle around it to give a cone feel
         List<Vector3> vecs = new List<Vector3>();
-        Vector3 origin = PlayerCamera.inst.cam.transform.position + fwd*dist;
+        Vector3 origin = PlayerCamera.inst.cam.transform.position + fwd*planeDist;
         
         vecs.Add(origin);
 
