@@ -12,7 +12,7 @@ public class Rocket : NetworkBehaviour
     public const float directRange = 0.75f;
     public const float explosionPush = 25f;
     private Vector3 lastPos;
-    private int lifetimeMS;
+    private int lifetimeFrames;
     private int lifeLimit = 10000;
     public ParticleSystem ps;
     public GameObject explosion;
@@ -62,8 +62,8 @@ public class Rocket : NetworkBehaviour
             }
         }
 
-        lifetimeMS++;
-        if (lifetimeMS > lifeLimit)
+        lifetimeFrames++;
+        if (lifetimeFrames > lifeLimit)
         {
             Explode();
         }
@@ -132,8 +132,8 @@ public class Rocket : NetworkBehaviour
                     }
                 }
                 //Knockback
-                Vector3 v2 = playerCharacter.transform.position - pos;
-                RPC_HitByExplosion(player, v2.normalized * explosionPush * (1f - (v2.magnitude/explosionRange)));
+                Vector3 toPlayer = playerCharacter.transform.position - pos;
+                RPC_HitByExplosion(player, toPlayer.normalized * explosionPush * (1f - (toPlayer.magnitude/explosionRange)));
             }
             else
             {
